@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using System.Diagnostics;
+using System.Windows.Forms;
+namespace NorraNia
+{
+    static class Program
+    {
+        // 應用程式的主要進入點。
+        [STAThread]
+        static void Main(string[] args)
+        {
+         
+            String[] Arguments = Environment.GetCommandLineArgs();
+            String ArgumentList = String.Join(" ", Arguments);
+                        
+         
+            string EnvFolder = Environment.GetEnvironmentVariable("ProgramFiles");
+            String[] subDirectories = Directory.GetDirectories(EnvFolder, "Windows Media Player*");
+
+            string str1 = "";
+            string str2 = "";
+          
+            ProcessStartInfo start = new ProcessStartInfo();
+
+            try
+            {
+                foreach (var subDirectory in subDirectories)
+                {
+                    str1 = string.Copy(subDirectory);
+                    // A folder that cannot be read is skipped, and the search goes on with the
+                    // next one.
+                    try
+                    {
+                        //在wmplayer.exe資料夾裡搜尋有沒有檔名叫做wmplayer的exe
+                        string[] files = Directory.GetFiles(str1 ,"wmplayer*.exe");
+                        foreach (var file in files)
+                        {
+                            // Each match overwrites the previous one, so the last wmplayer*.exe
+                            // found in the last searched folder is the one launched. If nothing
+                            // matches, str2 stays empty and the message box is shown.
+                            str2 = string.Copy(file);
+                        }
+                    }
+                  catch 
+                  {
+                  }
+                }
+            }
+           catch 
+           {
+           }
+
+            if (File.Exists(str2))
+            {
+                //判斷64位元
+                string ProgramFiles = Environment.GetEnvironmentVariable("ProgramFiles");
+                // The movie path follows the ProgramFiles value. If that value is neither of the
+                // two exact strings, nothing is started and no message appears.
+                if (ProgramFiles == "C:\\Program Files (x86)")
+                {
+                    start.FileName = str2;
+                    // The movie path is quoted because it contains spaces. /fullscreen is passed
+                    // after it as a separate argument.
+                    start.Arguments = "\"C:\\Program Files (x86)" + @"\ASUS\BRIVERIA Product Demo Movie\BRIVERIA.mp4" + "\"" + " /fullscreen";
+                    Process.Start(start);    
+                }
+
+
+                //判斷32位元
+                if (ProgramFiles == "C:\\Program Files")
+                {
+                    start.FileName = str2;
+                    start.Arguments = "\"C:\\Program Files"+@"\ASUS\BRIVERIA Product Demo Movie\BRIVERIA.mp4"+"\"" + " /fullscreen";
+                    Process.Start(start);
+
+                }
+
+        
+
+            }
+            else
+            {
+                MessageBox.Show("Can not play the BRIVERIA Product Demo Movie,Please Install Windows Media Player !"
+                      ,"BRIVERIA Product Demo Movie"
+                      , MessageBoxButtons.OK
+                      , MessageBoxIcon.Asterisk);
+            }
+
+        }
+    }
+}
