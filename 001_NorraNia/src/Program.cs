@@ -62,7 +62,7 @@ namespace NorraNia
                     start.FileName = str2;
                     // The movie path is quoted because it contains spaces. /fullscreen is passed
                     // after it as a separate argument.
-                    start.Arguments = "\"C:\\Program Files (x86)" + @"\ASUS\BRIVERIA Product Demo Movie\BRIVERIA.mp4" + "\"" + " /fullscreen";
+                    start.Arguments = "\"C:\\Program Files (x86)" + @"\BRIVERIA\BRIVERIA Product Demo Movie\BRIVERIA.mp4" + "\"" + " /fullscreen";
                     Process.Start(start);    
                 }
 
@@ -71,7 +71,7 @@ namespace NorraNia
                 if (ProgramFiles == "C:\\Program Files")
                 {
                     start.FileName = str2;
-                    start.Arguments = "\"C:\\Program Files"+@"\ASUS\BRIVERIA Product Demo Movie\BRIVERIA.mp4"+"\"" + " /fullscreen";
+                    start.Arguments = "\"C:\\Program Files"+@"\BRIVERIA\BRIVERIA Product Demo Movie\BRIVERIA.mp4"+"\"" + " /fullscreen";
                     Process.Start(start);
 
                 }

@@ -46,8 +46,6 @@ namespace TORTERIX
             {
                 Console.WriteLine("MyKey = {0}",
                     MyKey.GetValue("DefaultDirectory"));
-                // If DefaultDirectory is absent, GetValue returns null. The empty-string check
-                // below does not catch that case.
                 InstDir = (String)MyKey.GetValue("DefaultDirectory");
             }
             if (MyKey != null)
@@ -55,9 +53,10 @@ namespace TORTERIX
                 MyKey.Close();
             }
 
-            if (InstDir == "")
+            if (string.IsNullOrEmpty(InstDir))
             {
                 Console.WriteLine("Can not Get Default Directory Value");
+                return;
             }
 
             string PrefPath = InstDir + "\\AsNBProductInst.ini";
@@ -167,7 +166,7 @@ namespace TORTERIX
             // Windows.
             if (Key != null || Key2 != null)
             {
-                if (Key2.GetSubKeyNames().Contains("Directory"))
+                if (Key2.GetSubKeyNames().Contains("Directory", StringComparer.OrdinalIgnoreCase))
                 {
                     Key2.DeleteSubKey("Directory", true);
                     // DeleteSubKey throws when the key still has child subkeys, so Directory has
