@@ -22,6 +22,23 @@ namespace Tests
         }
 
         [Fact]
+        public void WhenTheNamedMovieIsMissingItSaysSoAndKeepsTheKey()
+        {
+            string installFolder = Programs.InstallFolder(new byte[0]);
+            File.Delete(Path.Combine(installFolder, "Demo.mp4"));
+            Programs.SetDefaultDirectory(installFolder);
+            string programFiles = Programs.NewFolder();
+
+            string output = Programs.Run("TORTERIX", programFiles);
+            bool keyKept = Programs.SearchKeyExists();
+            Programs.DeleteSearchKey();
+
+            Assert.Contains("The process failed", output);
+            Assert.False(File.Exists(Programs.FinalMovie(programFiles)));
+            Assert.True(keyKept);
+        }
+
+        [Fact]
         public void WithoutTheKeyOrItsValueItSaysSoAndMakesNothing()
         {
             string programFiles = Programs.NewFolder();

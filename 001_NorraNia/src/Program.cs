@@ -55,23 +55,23 @@ namespace NorraNia
             {
                 //判斷64位元
                 string ProgramFiles = Environment.GetEnvironmentVariable("ProgramFiles");
-                // The movie path follows the ProgramFiles value. If that value is neither of the
-                // two exact strings, nothing is started and no message appears.
-                if (ProgramFiles == "C:\\Program Files (x86)")
+                // The movie path follows the ProgramFiles value, on whichever drive it is. If that
+                // value ends in neither folder name, nothing is started and no message appears.
+                if (ProgramFiles.EndsWith(":\\Program Files (x86)"))
                 {
                     start.FileName = str2;
                     // The movie path is quoted because it contains spaces. /fullscreen is passed
                     // after it as a separate argument.
-                    start.Arguments = "\"C:\\Program Files (x86)" + @"\BRIVERIA\BRIVERIA Product Demo Movie\BRIVERIA.mp4" + "\"" + " /fullscreen";
+                    start.Arguments = "\"" + ProgramFiles + @"\BRIVERIA\BRIVERIA Product Demo Movie\BRIVERIA.mp4" + "\"" + " /fullscreen";
                     Process.Start(start);    
                 }
 
 
                 //判斷32位元
-                if (ProgramFiles == "C:\\Program Files")
+                if (ProgramFiles.EndsWith(":\\Program Files"))
                 {
                     start.FileName = str2;
-                    start.Arguments = "\"C:\\Program Files"+@"\BRIVERIA\BRIVERIA Product Demo Movie\BRIVERIA.mp4"+"\"" + " /fullscreen";
+                    start.Arguments = "\"" + ProgramFiles + @"\BRIVERIA\BRIVERIA Product Demo Movie\BRIVERIA.mp4"+"\"" + " /fullscreen";
                     Process.Start(start);
 
                 }

@@ -128,13 +128,13 @@ namespace TORTERIX
 
             }
             // Once the movie sits at its final name, the intermediate copy is removed. Otherwise
-            // the rename is tried again.
+            // the rename is tried again, if the copy was made.
             if (System.IO.File.Exists(path))
             {
                 Console.WriteLine("The original file still exists, which is unexpected.");
                 System.IO.File.Delete(strCmdText2);
             }
-            else
+            else if (System.IO.File.Exists(strCmdText2))
             {
                 Console.WriteLine("The original file no longer exists, which is expected.");
                 System.IO.File.Move(strCmdText2, path);
@@ -164,7 +164,7 @@ namespace TORTERIX
             // The first branch handles the Search key directly under Software. The else branch
             // looks under Wow6432Node, the registry view used by 32-bit programs on 64-bit
             // Windows.
-            if (Key != null || Key2 != null)
+            if (Key != null && Key2 != null)
             {
                 if (Key2.GetSubKeyNames().Contains("Directory", StringComparer.OrdinalIgnoreCase))
                 {
@@ -177,7 +177,7 @@ namespace TORTERIX
                     Key2.Close();
                 }
             }
-            else if (Key != null || Key3 != null)
+            else if (Key != null && Key3 != null)
             {
                 if (Key3.GetSubKeyNames().Contains("Search"))
                 {
