@@ -18,8 +18,7 @@ namespace NorraNia
             string EnvFolder = Environment.GetEnvironmentVariable("ProgramFiles");
             String[] subDirectories = Directory.GetDirectories(EnvFolder, "Windows Media Player*");
 
-            string str1 = "";
-            string str2 = "";
+            string playerPath = "";
           
             ProcessStartInfo start = new ProcessStartInfo();
 
@@ -27,19 +26,18 @@ namespace NorraNia
             {
                 foreach (var subDirectory in subDirectories)
                 {
-                    str1 = string.Copy(subDirectory);
                     // A folder that cannot be read is skipped, and the search goes on with the
                     // next one.
                     try
                     {
                         //在wmplayer.exe資料夾裡搜尋有沒有檔名叫做wmplayer的exe
-                        string[] files = Directory.GetFiles(str1 ,"wmplayer*.exe");
+                        string[] files = Directory.GetFiles(subDirectory ,"wmplayer*.exe");
                         foreach (var file in files)
                         {
                             // Each match overwrites the previous one, so the last wmplayer*.exe
                             // found in the last searched folder is the one launched. If nothing
-                            // matches, str2 stays empty and the message box is shown.
-                            str2 = string.Copy(file);
+                            // matches, playerPath stays empty and the message box is shown.
+                            playerPath = file;
                         }
                     }
                   catch 
@@ -51,7 +49,7 @@ namespace NorraNia
            {
            }
 
-            if (File.Exists(str2))
+            if (File.Exists(playerPath))
             {
                 //判斷64位元
                 string ProgramFiles = Environment.GetEnvironmentVariable("ProgramFiles");
@@ -59,7 +57,7 @@ namespace NorraNia
                 // value ends in neither folder name, nothing is started and no message appears.
                 if (ProgramFiles.EndsWith(":\\Program Files (x86)"))
                 {
-                    start.FileName = str2;
+                    start.FileName = playerPath;
                     // The movie path is quoted because it contains spaces. /fullscreen is passed
                     // after it as a separate argument.
                     start.Arguments = "\"" + ProgramFiles + @"\BRIVERIA\BRIVERIA Product Demo Movie\BRIVERIA.mp4" + "\"" + " /fullscreen";
@@ -70,7 +68,7 @@ namespace NorraNia
                 //判斷32位元
                 if (ProgramFiles.EndsWith(":\\Program Files"))
                 {
-                    start.FileName = str2;
+                    start.FileName = playerPath;
                     start.Arguments = "\"" + ProgramFiles + @"\BRIVERIA\BRIVERIA Product Demo Movie\BRIVERIA.mp4"+"\"" + " /fullscreen";
                     Process.Start(start);
 
