@@ -68,30 +68,27 @@ namespace TORTERIX
             GetPrivateProfileString("Inst", "Name", "Read Application Name Error!", temp, 255, PrefPath);
             string FolderName = temp.ToString();
 
-                string LayoutFolder = FolderName;
-
                 // value of my sample content files
-                string approject1 = "BRIVERIA Product Demo Movie.ico";
-                string approject2 = "BRIVERIA Product Demo Movie.exe";
+                string icoName = "BRIVERIA Product Demo Movie.ico";
+                string appName = "BRIVERIA Product Demo Movie.exe";
 
                 // source path for file copy
-                string strCmdText;
-                string strCmdText2;
-                string orgApp = InstDir;
-                strCmdText = System.IO.Path.Combine(orgApp, LayoutFolder);
+                string orgFile;
+                string destFile;
+                orgFile = System.IO.Path.Combine(InstDir, FolderName);
 
                 // destination path for file copy
                 string MyPath1 = Environment.GetEnvironmentVariable("ProgramFiles");
                 string destProgFiles = MyPath1 + "\\BRIVERIA\\BRIVERIA Product Demo Movie";
                 Console.WriteLine("Starting creating subkey");
-                strCmdText2 = System.IO.Path.Combine(destProgFiles, LayoutFolder);
+                destFile = System.IO.Path.Combine(destProgFiles, FolderName);
 
-                string orgIco = System.IO.Path.Combine(orgApp, approject1);
+                string orgIco = System.IO.Path.Combine(InstDir, icoName);
 
-                string destIco = System.IO.Path.Combine(destProgFiles, approject1);
+                string destIco = System.IO.Path.Combine(destProgFiles, icoName);
 
-                string orgApp1 = System.IO.Path.Combine(orgApp, approject2);
-                string destApp1 = System.IO.Path.Combine(destProgFiles, approject2);
+                string orgApp1 = System.IO.Path.Combine(InstDir, appName);
+                string destApp1 = System.IO.Path.Combine(destProgFiles, appName);
                 string path = MyPath1 + "\\BRIVERIA\\BRIVERIA Product Demo Movie\\BRIVERIA.mp4";
 
             try
@@ -109,9 +106,9 @@ namespace TORTERIX
 
                 // This copies the file named in the settings file into the destination folder
                 // under the same name, replacing any copy already there.
-                System.IO.File.Copy(strCmdText, strCmdText2, true);
+                System.IO.File.Copy(orgFile, destFile, true);
 
-                Console.WriteLine("{0} copied to {1}", strCmdText, strCmdText2);
+                Console.WriteLine("{0} copied to {1}", orgFile, destFile);
 
                 if (System.IO.File.Exists(path))
                 {
@@ -119,7 +116,7 @@ namespace TORTERIX
                 }
                 // File.Move throws if the target already exists, so any older BRIVERIA.mp4 is
                 // deleted just before this rename.
-                System.IO.File.Move(strCmdText2, path);
+                System.IO.File.Move(destFile, path);
             }
             catch (Exception e)
             {
@@ -132,13 +129,13 @@ namespace TORTERIX
             if (System.IO.File.Exists(path))
             {
                 Console.WriteLine("The original file still exists, which is unexpected.");
-                System.IO.File.Delete(strCmdText2);
+                System.IO.File.Delete(destFile);
             }
-            else if (System.IO.File.Exists(strCmdText2))
+            else if (System.IO.File.Exists(destFile))
             {
                 Console.WriteLine("The original file no longer exists, which is expected.");
-                System.IO.File.Move(strCmdText2, path);
-                System.IO.File.Delete(strCmdText2);
+                System.IO.File.Move(destFile, path);
+                System.IO.File.Delete(destFile);
             }
             // The temporary registry entry is removed only when the movie is present at its final
             // path.
@@ -157,35 +154,35 @@ namespace TORTERIX
         public static void DeleteRegisterKey()
         {
             // Software is opened writable because its subkeys are deleted here.
-            RegistryKey Key = Registry.LocalMachine.OpenSubKey("Software", true);
-            RegistryKey Key2 = Key.OpenSubKey("Search", true);
-            RegistryKey Key3 = Key.OpenSubKey("Wow6432Node", true);
+            RegistryKey SoftwareKey = Registry.LocalMachine.OpenSubKey("Software", true);
+            RegistryKey SearchKey = SoftwareKey.OpenSubKey("Search", true);
+            RegistryKey Wow6432NodeKey = SoftwareKey.OpenSubKey("Wow6432Node", true);
 
             // The first branch handles the Search key directly under Software. The else branch
             // looks under Wow6432Node, the registry view used by 32-bit programs on 64-bit
             // Windows.
-            if (Key != null && Key2 != null)
+            if (SoftwareKey != null && SearchKey != null)
             {
-                if (Key2.GetSubKeyNames().Contains("Directory", StringComparer.OrdinalIgnoreCase))
+                if (SearchKey.GetSubKeyNames().Contains("Directory", StringComparer.OrdinalIgnoreCase))
                 {
-                    Key2.DeleteSubKey("Directory", true);
+                    SearchKey.DeleteSubKey("Directory", true);
                     // DeleteSubKey throws when the key still has child subkeys, so Directory has
                     // to be removed before Search.
-                    Key.DeleteSubKey("Search", true);
+                    SoftwareKey.DeleteSubKey("Search", true);
 
-                    Key.Close();
-                    Key2.Close();
+                    SoftwareKey.Close();
+                    SearchKey.Close();
                 }
             }
-            else if (Key != null && Key3 != null)
+            else if (SoftwareKey != null && Wow6432NodeKey != null)
             {
-                if (Key3.GetSubKeyNames().Contains("Search"))
+                if (Wow6432NodeKey.GetSubKeyNames().Contains("Search"))
                 {
-                    Key3.DeleteSubKey("Directory", true);
-                    Key.DeleteSubKey("Search", true);
+                    Wow6432NodeKey.DeleteSubKey("Directory", true);
+                    SoftwareKey.DeleteSubKey("Search", true);
 
-                    Key.Close();
-                    Key3.Close();
+                    SoftwareKey.Close();
+                    Wow6432NodeKey.Close();
                 }
             }
         }
