@@ -8,8 +8,8 @@ namespace InstallPath
     {
         static void Main(string[] args)
         {
-            string nPath = "";
-            string fPath = "";
+            string installDir = "";
+            string installerPath = "";
 
             RegistryKey rgstKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Search\\Directory");
 
@@ -21,13 +21,13 @@ namespace InstallPath
             {
                 Console.WriteLine("MyKey = {0}", rgstKey.GetValue("DefaultDirectory"));
                 // The cast throws if the value is stored as a non-string type, such as a DWORD.
-                nPath = (string)rgstKey.GetValue("DefaultDirectory");
+                installDir = (string)rgstKey.GetValue("DefaultDirectory");
                 rgstKey.Close();
             }
 
-            // A missing key and a missing or empty DefaultDirectory value both leave nPath empty,
+            // A missing key and a missing or empty DefaultDirectory value both leave installDir empty,
             // so both end here without starting anything.
-            if (string.IsNullOrEmpty(nPath))
+            if (string.IsNullOrEmpty(installDir))
             {
                 Console.WriteLine("Can not Get Default Directory Value");
                 return;
@@ -35,10 +35,10 @@ namespace InstallPath
 
             // A trailing backslash in the registry value yields a doubled separator, which Windows
             // path parsing tolerates.
-            fPath = nPath + @"\ASUSInsProdVideo.exe";
-            Console.WriteLine(fPath);
+            installerPath = installDir + @"\ASUSInsProdVideo.exe";
+            Console.WriteLine(installerPath);
             System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo();
-            info.FileName = fPath;
+            info.FileName = installerPath;
             Process.Start(info);
       }
     }
