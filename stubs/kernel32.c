@@ -1,5 +1,5 @@
 /* Stand-in for the Windows kernel32 library: only GetPrivateProfileString, which
- * 002_TORTERIX reads its .ini file with, since Mono on Linux has no kernel32.
+ * TORTERIX reads its .ini file with, since Mono on Linux has no kernel32.
  * Build: gcc -shared -fPIC -o /usr/local/lib/libkernel32.so stubs/kernel32.c && ldconfig */
 #include <ctype.h>
 #include <stdio.h>

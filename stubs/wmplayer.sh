@@ -1,5 +1,5 @@
 #!/bin/sh
-# Stand-in for the Windows media player that 001_NorraNia starts (wmplayer.exe): it plays
+# Stand-in for the Windows media player that NorraNia starts (wmplayer.exe): it plays
 # nothing. It opens the movie it is given and prints one line naming it, its size in bytes
 # and the second argument (/fullscreen). The path is taken as Mono takes it: the C: drive
 # is the file system root and backslashes are separators.
